@@ -6,6 +6,9 @@ namespace GP_PV1D
 	// 位置情報クラス
 	public class PositionData : IComparable
 	{
+		// 保存データ長（SaveBinaryが書き込み、ReadBinaryが確認するレコード長）
+		public const int SAVEBINARY_SIZE_PV1D = 0x20;
+
 		// 構造体データ
 		private byte manufacturer;          // メーカーID
 		private uint id;                // 個体ID

@@ -166,11 +166,11 @@ namespace GP_PV1D{
 				}
 				foreach(string filepath in searchfiles){
 					try{
-						searchmc = Regex.Matches(filepath, @"\\" + argmanufacturer.ToString() + "-" + argid.ToString() + @"-\d\d\d\d_\d\d_\d\d.bin$");
+						searchmc = Regex.Matches(filepath, @"[\\/]" + argmanufacturer.ToString() + "-" + argid.ToString() + @"-\d\d\d\d_\d\d_\d\d.bin$");
 						foreach(Match match in searchmc){
-							// The leading \\ in the format escapes to one literal backslash, the
-							// same separator the regex matched.
-							searchdatetime = DateTime.ParseExact(match.Value, @"\\" + argmanufacturer.ToString() + "-" + argid.ToString() + "-yyyy_MM_dd.bin", CultureInfo.InvariantCulture);
+							// The match starts with the separator before the file name, a
+							// backslash or a slash, which is skipped before the date is parsed.
+							searchdatetime = DateTime.ParseExact(match.Value.Substring(1), argmanufacturer.ToString() + "-" + argid.ToString() + "-yyyy_MM_dd.bin", CultureInfo.InvariantCulture);
 							searchresult.Add(searchdatetime);
 						}
 					}

@@ -109,13 +109,17 @@ namespace GP_PV1D
             //ウィンドウサイズの設定
             if (settings.window.SaveWindowSettings)
             {
+                // The widths are read first: SetBounds raises the panel SizeChanged handlers,
+                // which save the current splitter distances over them.
+                int transceiverlist_width = settings.window.transceiverlist_width;
+                int positionlist_width = settings.window.positionlist_width;
                 // Applied only when window saving is on. Otherwise the designer size and manual
                 // start position stand.
                 this.SetBounds(settings.window.pos_x, settings.window.pos_y, settings.window.size_width, settings.window.size_height, BoundsSpecified.All);
                 // Setting the splitter distances raises the panel SizeChanged handlers, which save
                 // these same values back.
-                sc_transceiver.SplitterDistance = settings.window.transceiverlist_width;
-                sc_position.SplitterDistance = settings.window.positionlist_width;
+                sc_transceiver.SplitterDistance = transceiverlist_width;
+                sc_position.SplitterDistance = positionlist_width;
             }
 
             //無線機リストの初期化

@@ -252,9 +252,8 @@ namespace GP_PV1D {
 
 			// リストに空きIDがあるか探す
 			for (uint i = 0; i < 100; i++) {
-				// Takes the lowest ID from 0 to 99 not yet in use.
-				ret_group_data = this.GetGroup(i);
-				if (ret_group_data == null) {
+				// Takes the lowest ID from 0 to 99 not yet in use; null when all are in use.
+				if (this.GetGroup(i) == null) {
 
 					// 空きIDが見つかれば登録
 					ret_group_data = new GroupData(i);

@@ -143,7 +143,10 @@ namespace GP_PV1D.Tests
                 Ui.Get<CheckBox>(f, "cb_autoregist").Checked = true;
                 Ui.Get<Button>(f, "btn_ok").PerformClick();
             });
+            // The OSM map is shown, so the page is reloaded with the new server.
+            Ui.Do(() => Field<ComboBox>("cb_map").SelectedIndex = 1);
             Click("comPortPToolStripMenuItem_Click");
+            Assert.Contains("L.tileLayer(\"" + server + "\"", Ui.Do(() => Field<WebBrowser>("wb").DocumentText));
             Ui.Stop(form);
 
             form = Ui.Start(dir);

@@ -87,17 +87,28 @@ namespace GP_PV1D.Tests
             return Ui.Do(() => Field<Button>(name).Text);
         }
 
-        private void Connect(FakeBaseUnit unit)
+        /// <summary>Picks the port in the port list and presses 親機の接続.</summary>
+        public static void PressConnect(MainForm form, string port)
         {
             Ui.Do(() =>
             {
-                ComboBox cb = Field<ComboBox>("cb_comport");
-                cb.Items.Add(unit.Port);
-                cb.SelectedItem = unit.Port;
+                ComboBox cb = Ui.Get<ComboBox>(form, "cb_comport");
+                cb.Items.Add(port);
+                cb.SelectedItem = port;
+                Ui.Call(form, "btn_transceiverconnect_Click", null, EventArgs.Empty);
             });
-            Click("btn_transceiverconnect_Click");
+        }
+
+        public static void Connect(MainForm form, FakeBaseUnit unit)
+        {
+            PressConnect(form, unit.Port);
             Assert.NotNull(unit.Next(0x81));
             Ui.Wait(() => form.GetStatus() == 32);
+        }
+
+        private void Connect(FakeBaseUnit unit)
+        {
+            Connect(form, unit);
         }
 
         private static string Key(byte manufacturer, uint id)
@@ -175,12 +186,7 @@ namespace GP_PV1D.Tests
             form = Ui.Start();
             using (FakeBaseUnit unit = new FakeBaseUnit())
             {
-                Ui.Do(() =>
-                {
-                    Field<ComboBox>("cb_comport").Items.Add(unit.Port);
-                    Field<ComboBox>("cb_comport").SelectedItem = unit.Port;
-                });
-                Click("btn_transceiverconnect_Click");
+                PressConnect(form, unit.Port);
                 byte[] icf = unit.Next(0x40);
                 Assert.Equal(new byte[] { 0xfe, 0xfe, 0xee, 0xef, 0xa0, 0x40, 0x01, 0x00, 0x21, 0x90, 0xfd }, icf);
                 Assert.NotNull(unit.Next(0x81));
@@ -206,12 +212,7 @@ namespace GP_PV1D.Tests
                 Ui.WaitMessage("親機から応答がありません。", 15000);
                 Ui.Wait(() => form.GetStatus() == 0);
             }
-            Ui.Do(() =>
-            {
-                Field<ComboBox>("cb_comport").Items.Add("/nonexistent/ttyUSB9");
-                Field<ComboBox>("cb_comport").SelectedItem = "/nonexistent/ttyUSB9";
-            });
-            Click("btn_transceiverconnect_Click");
+            PressConnect(form, "/nonexistent/ttyUSB9");
             Ui.WaitMessage("接続できませんでした。");
             Ui.Wait(() => form.GetStatus() == 0);
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -25,14 +24,7 @@ namespace GP_PV1D.Tests
                 form.GetSettings().comport.AutoRegist = true;
                 using (FakeBaseUnit unit = new FakeBaseUnit())
                 {
-                    Ui.Do(() =>
-                    {
-                        Ui.Get<System.Windows.Forms.ComboBox>(form, "cb_comport").Items.Add(unit.Port);
-                        Ui.Get<System.Windows.Forms.ComboBox>(form, "cb_comport").SelectedItem = unit.Port;
-                        Ui.Call(form, "btn_transceiverconnect_Click", null, EventArgs.Empty);
-                    });
-                    unit.Next(0x81);
-                    Ui.Wait(() => form.GetStatus() == 32);
+                    JobTests.Connect(form, unit);
 
                     byte[] badsum = FakeBaseUnit.Frame(0x01, new byte[] { 1, 0, 0, 1 });
                     badsum[11]++;

@@ -28,6 +28,8 @@ namespace GP_PV1D.Tests
         private readonly int slave;
         private readonly List<byte> received = new List<byte>();
         private readonly List<byte[]> frames = new List<byte[]>();
+        private readonly Thread thread;
+        private volatile bool stopped;
 
         public string Port { get; private set; }
 
@@ -44,7 +46,7 @@ namespace GP_PV1D.Tests
             tcgetattr(slave, termios);
             cfmakeraw(termios);
             tcsetattr(slave, 0, termios);
-            Thread thread = new Thread(ReadLoop);
+            thread = new Thread(ReadLoop);
             thread.IsBackground = true;
             thread.Start();
         }
@@ -55,7 +57,7 @@ namespace GP_PV1D.Tests
             while (true)
             {
                 int n = (int)read(master, buf, (IntPtr)buf.Length);
-                if (n <= 0)
+                if (n <= 0 || stopped)
                     return;
                 lock (frames)
                 {
@@ -147,6 +149,11 @@ namespace GP_PV1D.Tests
 
         public void Dispose()
         {
+            // The reader ends before the descriptors are closed, or it would read the frames of
+            // the next pseudo-terminal that gets the same number; a byte from the slave wakes it.
+            stopped = true;
+            write(slave, new byte[1], (IntPtr)1);
+            thread.Join();
             close(slave);
             close(master);
         }

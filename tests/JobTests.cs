@@ -87,15 +87,25 @@ namespace GP_PV1D.Tests
             return Ui.Do(() => Field<Button>(name).Text);
         }
 
-        /// <summary>Picks the port in the port list and presses 親機の接続.</summary>
+        /// <summary>The connection that PressConnect started last.</summary>
+        private static ConnectTransceiver connection;
+
+        /// <summary>
+        /// Picks the port in the port list and presses 親機の接続, once the last connection's loop
+        /// has closed its port, as a person does (its message box is up until then). The
+        /// stand-in port drops its writer last when it closes.
+        /// </summary>
         public static void PressConnect(MainForm form, string port)
         {
+            if (connection != null)
+                Ui.Wait(() => Ui.Get(Ui.Get(connection, "sp"), "writer") == null);
             Ui.Do(() =>
             {
                 ComboBox cb = Ui.Get<ComboBox>(form, "cb_comport");
                 cb.Items.Add(port);
                 cb.SelectedItem = port;
                 Ui.Call(form, "btn_transceiverconnect_Click", null, EventArgs.Empty);
+                connection = Ui.Get<ConnectTransceiver>(form, "connecttransceiver");
             });
         }
 

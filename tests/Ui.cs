@@ -69,9 +69,14 @@ namespace GP_PV1D.Tests
             return form;
         }
 
+        /// <summary>Closes the form as the program's exit does: ApplicationExit disconnects first.</summary>
         public static void Stop(MainForm form)
         {
-            Do(() => form.Close());
+            Do(() =>
+            {
+                Call(form, "ApplicationExit", null, EventArgs.Empty);
+                form.Close();
+            });
         }
 
         public static string NewFolder()

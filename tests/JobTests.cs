@@ -92,7 +92,7 @@ namespace GP_PV1D.Tests
 
         /// <summary>
         /// Picks the port in the port list and presses 親機の接続, once the last connection's loop
-        /// has closed its port, as a person does (its message box is up until then). The
+        /// has ended and closed its port, which it does within a person's reaction time. The
         /// stand-in port drops its writer last when it closes.
         /// </summary>
         public static void PressConnect(MainForm form, string port)

@@ -94,16 +94,20 @@ namespace GP_PV1D
 			// A stored MinValue means registration of this key has started but not finished, and
 			// any other value is when it finished. A terminal is retried only if it is still
 			// absent from the index 300 seconds later: stamped at 12:00:00, reports up to 12:04:59
-			// are dropped.
-			if( terminaldatetimedictionary.TryGetValue( Utility.GetTerminalKey(argmanufacturer, argid) , out tmpdatetime ) == true )
+			// are dropped. Reports run on parallel tasks, so the check and the mark are made under
+			// one lock, and only the first report of a new terminal goes on.
+			lock(terminaldatetimedictionary)
 			{
-				//再度登録されるまでの時間が5分以上でない場合は無視
-				if(tmpdatetime == DateTime.MinValue) {return;}
-				TimeSpan tmpts = DateTime.Now - tmpdatetime;
-				if(tmpts.TotalSeconds < 300) {return;}
+				if( terminaldatetimedictionary.TryGetValue( Utility.GetTerminalKey(argmanufacturer, argid) , out tmpdatetime ) == true )
+				{
+					//再度登録されるまでの時間が5分以上でない場合は無視
+					if(tmpdatetime == DateTime.MinValue) {return;}
+					TimeSpan tmpts = DateTime.Now - tmpdatetime;
+					if(tmpts.TotalSeconds < 300) {return;}
+				}
+				//　新規ターミナルを登録時間を最小値に設定します
+				terminaldatetimedictionary[ Utility.GetTerminalKey(argmanufacturer , argid) ] = DateTime.MinValue;
 			}
-			//　新規ターミナルを登録時間を最小値に設定します
-			terminaldatetimedictionary[ Utility.GetTerminalKey(argmanufacturer , argid) ] = DateTime.MinValue;
 			//　新規ターミナルを追加
 			lock(terminaldatalock)
 			{
@@ -115,7 +119,7 @@ namespace GP_PV1D
 				mainform.AddNewTerminal(tmpterminaldata);
 			}
 			//　新規ターミナルを登録時間を現在時刻に設定します
-			terminaldatetimedictionary[ Utility.GetTerminalKey(argmanufacturer , argid) ] = DateTime.Now;
+			lock(terminaldatetimedictionary) {terminaldatetimedictionary[ Utility.GetTerminalKey(argmanufacturer , argid) ] = DateTime.Now;}
 		}
 
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.IO.Ports;
@@ -1896,8 +1897,8 @@ namespace GP_PV1D
             {
                 myj.AddPosition(positiondata_map[count]);
                 wb.Document.InvokeScript(@"add", new string[]
-                    {positiondata_map[count].GetLatitude().ToString(),
-                     positiondata_map[count].GetLongitude().ToString(),
+                    {positiondata_map[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                     positiondata_map[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                      "時刻: " + positiondata_map[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + positiondata_map[count].GetHeight() + "m",
                      myj.GetIconString(count)});
             }
@@ -1916,8 +1917,8 @@ namespace GP_PV1D
                 if (argfocus == null)
                     wb.Document.InvokeScript(@"setzoom", new string[] {
                                 Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString(),
-                                centerlatitude.ToString(),
-                                centerlongitude.ToString()
+                                centerlatitude.ToString(CultureInfo.InvariantCulture),
+                                centerlongitude.ToString(CultureInfo.InvariantCulture)
                     });
                 else
                 {
@@ -1926,8 +1927,8 @@ namespace GP_PV1D
                         wb.Document.InvokeScript(myj.GetFocusString(index, true), new string[] { index.ToString() });
                     wb.Document.InvokeScript(@"setzoom", new string[]{
                                     Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height, true).ToString(),
-                             argfocus.GetLatitude().ToString(),
-                             argfocus.GetLongitude().ToString() });
+                             argfocus.GetLatitude().ToString(CultureInfo.InvariantCulture),
+                             argfocus.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                 }
             }
 
@@ -1938,16 +1939,16 @@ namespace GP_PV1D
                 // centre of all points or to the focused one.
                 if (argfocus == null)
                     wb.Document.InvokeScript(@"move", new string[]{
-                             centerlatitude.ToString(),
-                             centerlongitude.ToString() });
+                             centerlatitude.ToString(CultureInfo.InvariantCulture),
+                             centerlongitude.ToString(CultureInfo.InvariantCulture) });
                 else
                 {
                     int index = myj.GetPositionIndex(argfocus);
                     if (index >= 0)
                         wb.Document.InvokeScript(myj.GetFocusString(index, true), new string[] { index.ToString() });
                     wb.Document.InvokeScript(@"move", new string[]{
-                             argfocus.GetLatitude().ToString(),
-                             argfocus.GetLongitude().ToString() });
+                             argfocus.GetLatitude().ToString(CultureInfo.InvariantCulture),
+                             argfocus.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                 }
 
             }
@@ -1980,8 +1981,8 @@ namespace GP_PV1D
             {
                 mosm.AddPosition(positiondata_map[count]);
                 wb.Document.InvokeScript(@"add", new string[]
-                {positiondata_map[count].GetLatitude().ToString(),
-                 positiondata_map[count].GetLongitude().ToString(),
+                {positiondata_map[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                 positiondata_map[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                  "時刻: " + positiondata_map[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + positiondata_map[count].GetHeight() + "m",
                  mosm.GetIconString(count)});
             }
@@ -2001,8 +2002,8 @@ namespace GP_PV1D
                     wb.Document.InvokeScript(@"setzoom", new string[]{
                         Utility.GetZoomLevel_OSM(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString()});
                     wb.Document.InvokeScript(@"move", new string[]{
-                    centerlatitude.ToString(),
-                    centerlongitude.ToString()});
+                    centerlatitude.ToString(CultureInfo.InvariantCulture),
+                    centerlongitude.ToString(CultureInfo.InvariantCulture)});
                 }
                 else
                 {
@@ -2014,8 +2015,8 @@ namespace GP_PV1D
                     // In this branch the view is centred on all points even when one is focused.
                     // Only the same-day branch below pans to the focused point.
                     wb.Document.InvokeScript(@"move", new string[]{
-                    centerlatitude.ToString(),
-                    centerlongitude.ToString()});
+                    centerlatitude.ToString(CultureInfo.InvariantCulture),
+                    centerlongitude.ToString(CultureInfo.InvariantCulture)});
                 }
 
             }
@@ -2025,16 +2026,16 @@ namespace GP_PV1D
             {
                 if (argfocus == null)
                     wb.Document.InvokeScript(@"move", new string[]{
-                     centerlatitude.ToString(),
-                     centerlongitude.ToString() });
+                     centerlatitude.ToString(CultureInfo.InvariantCulture),
+                     centerlongitude.ToString(CultureInfo.InvariantCulture) });
                 else
                 {
                     int index = mosm.GetPositionIndex(argfocus);
                     if (index >= 0)
                         wb.Document.InvokeScript(mosm.GetFocusString(index, true), new string[] { index.ToString() });
                     wb.Document.InvokeScript(@"move", new string[]{
-                             argfocus.GetLatitude().ToString(),
-                             argfocus.GetLongitude().ToString() });
+                             argfocus.GetLatitude().ToString(CultureInfo.InvariantCulture),
+                             argfocus.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                 }
 
             }
@@ -2142,16 +2143,16 @@ namespace GP_PV1D
                     if (argtd[count].GetAlias().Length != 0)
                     {
                         wb.Document.InvokeScript(@"add", new string[]
-                        {argpd[count].GetLatitude().ToString(),
-                         argpd[count].GetLongitude().ToString(),
+                        {argpd[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                         argpd[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                          "端末: " + argtd[count].GetAlias() + "(ID " + argtd[count].GetID().ToString() + ")<BR>時刻: " + argpd[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + argpd[count].GetHeight() + "m",
                          myj.GetGroupIconString(posindex)});
                     }
                     else
                     {
                         wb.Document.InvokeScript(@"add", new string[]
-                        {argpd[count].GetLatitude().ToString(),
-                         argpd[count].GetLongitude().ToString(),
+                        {argpd[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                         argpd[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                          "端末: ID " + argtd[count].GetID().ToString() + "<BR>時刻: " + argpd[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + argpd[count].GetHeight() + "m",
                          myj.GetGroupIconString(posindex)});
                     }
@@ -2165,8 +2166,8 @@ namespace GP_PV1D
             if (argmove)
                 wb.Document.InvokeScript(@"setzoom", new string[]
                     {Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString(),
-                             centerlatitude.ToString(),
-                             centerlongitude.ToString()});
+                             centerlatitude.ToString(CultureInfo.InvariantCulture),
+                             centerlongitude.ToString(CultureInfo.InvariantCulture)});
 
             // 0xff as manufacturer and the group ID in place of a terminal ID record that a group
             // is shown. The date fields hold today's date.
@@ -2210,16 +2211,16 @@ namespace GP_PV1D
                     if (argtd[count].GetAlias().Length != 0)
                     {
                         wb.Document.InvokeScript(@"add", new string[]
-                        {argpd[count].GetLatitude().ToString(),
-                         argpd[count].GetLongitude().ToString(),
+                        {argpd[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                         argpd[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                          "端末: " + argtd[count].GetAlias() + "(ID " + argtd[count].GetID().ToString() + ")<BR>時刻: " + argpd[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + argpd[count].GetHeight() + "m",
                          mosm.GetGroupIconString(posindex)});
                     }
                     else
                     {
                         wb.Document.InvokeScript(@"add", new string[]
-                        {argpd[count].GetLatitude().ToString(),
-                         argpd[count].GetLongitude().ToString(),
+                        {argpd[count].GetLatitude().ToString(CultureInfo.InvariantCulture),
+                         argpd[count].GetLongitude().ToString(CultureInfo.InvariantCulture),
                          "端末: ID " + argtd[count].GetID().ToString() + "<BR>時刻: " + argpd[count].GetDateTime_JST().ToString("HH:mm:ss") + "<BR>高度: " + argpd[count].GetHeight() + "m",
                          mosm.GetGroupIconString(posindex)});
                     }
@@ -2234,8 +2235,8 @@ namespace GP_PV1D
                 wb.Document.InvokeScript(@"setzoom", new string[]{
                         Utility.GetZoomLevel_OSM(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString()});
                 wb.Document.InvokeScript(@"move", new string[]{
-                    centerlatitude.ToString(),
-                    centerlongitude.ToString()});
+                    centerlatitude.ToString(CultureInfo.InvariantCulture),
+                    centerlongitude.ToString(CultureInfo.InvariantCulture)});
             }
 
 
@@ -2307,8 +2308,8 @@ namespace GP_PV1D
                         return;
 
                     wb.Document.InvokeScript(@"move", new string[]{
-                             argpositiondata.GetLatitude().ToString(),
-                             argpositiondata.GetLongitude().ToString() });
+                             argpositiondata.GetLatitude().ToString(CultureInfo.InvariantCulture),
+                             argpositiondata.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                     break;
 
                 case 1:
@@ -2316,8 +2317,8 @@ namespace GP_PV1D
                         return;
 
                     wb.Document.InvokeScript(@"move", new string[]{
-                             argpositiondata.GetLatitude().ToString(),
-                             argpositiondata.GetLongitude().ToString() });
+                             argpositiondata.GetLatitude().ToString(CultureInfo.InvariantCulture),
+                             argpositiondata.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                     break;
 
             }

@@ -496,8 +496,8 @@ namespace GP_PV1D
 			// written as UTC with a Z suffix, and the JST clock time is used as the name.
 			return ( linehead + "<Placemark>\n" +
 					 linehead + "\t<name>" + this.GetDateTime_JST( ).ToString( "HH:mm:ss" ) + "</name>\n" +
-					 linehead + "\t<TimeStamp><when>" + this.GetDateTime_UTC( ).ToString( "yyyy-MM-dd" ) + "T" + this.GetDateTime_UTC( ).ToString( "HH:mm:ss" ) + "Z</when></TimeStamp>\n" +
-					 linehead + "\t<Point><coordinates>" + this.GetLongitude( ).ToString( ) + "," + this.GetLatitude( ).ToString( ) + "," + this.gps_height.ToString( ) + "</coordinates></Point>\n" +
+					 linehead + "\t<TimeStamp><when>" + this.GetDateTime_UTC( ).ToString( "yyyy-MM-dd" , CultureInfo.InvariantCulture ) + "T" + this.GetDateTime_UTC( ).ToString( "HH:mm:ss" , CultureInfo.InvariantCulture ) + "Z</when></TimeStamp>\n" +
+					 linehead + "\t<Point><coordinates>" + this.GetLongitude( ).ToString( CultureInfo.InvariantCulture ) + "," + this.GetLatitude( ).ToString( CultureInfo.InvariantCulture ) + "," + this.gps_height.ToString( ) + "</coordinates></Point>\n" +
 					 linehead + "</Placemark>\n" );
 		}
 
@@ -506,9 +506,9 @@ namespace GP_PV1D
 		{
 			// GPX takes latitude and longitude as attributes. The time is UTC with Z, and the JST
 			// clock time goes into desc.
-			return ( linehead + "<trkpt lat=\"" + this.GetLatitude( ).ToString( ) + "\" lon=\"" + this.GetLongitude( ).ToString( ) + "\">\n" +
+			return ( linehead + "<trkpt lat=\"" + this.GetLatitude( ).ToString( CultureInfo.InvariantCulture ) + "\" lon=\"" + this.GetLongitude( ).ToString( CultureInfo.InvariantCulture ) + "\">\n" +
 					 linehead + "\t<ele>" + this.gps_height.ToString( ) + "</ele>\n" +
-					 linehead + "\t<time>" + this.GetDateTime_UTC( ).ToString( "yyyy-MM-dd" ) + "T" + this.GetDateTime_UTC( ).ToString( "HH:mm:ss" ) + "Z</time>\n" +
+					 linehead + "\t<time>" + this.GetDateTime_UTC( ).ToString( "yyyy-MM-dd" , CultureInfo.InvariantCulture ) + "T" + this.GetDateTime_UTC( ).ToString( "HH:mm:ss" , CultureInfo.InvariantCulture ) + "Z</time>\n" +
 					 linehead + "\t<desc>" + this.GetDateTime_JST( ).ToString( "HH:mm:ss" ) + "</desc>\n" +
 					 linehead + "</trkpt>\n" );
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -470,7 +471,12 @@ namespace GP_PV1D.Tests
             WriteMonth(1, 4);
             Select("tv_transceiver", Key(1, 4));
             Ui.RendererLines();
-            Select("tv_position", "D-2026-11-03");
+            // The pages read positions with decimal points, also on a machine that writes commas.
+            Ui.Do(() =>
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+                Field<TreeView>("tv_position").SelectedNode = Field<TreeView>("tv_position").Nodes.Find("D-2026-11-03", true)[0];
+            });
             string[] day = Ui.RendererLines();
             Assert.Equal("[mono-webkit] clear()", day[0]);
             PositionData first = Position(1, 4, new DateTime(2026, 11, 3, 9, 0, 0), 40);
@@ -527,11 +533,25 @@ namespace GP_PV1D.Tests
             Select("tv_transceiver", Key(1, 4));
             Select("tv_position", "D-2026-11-03");
             string path = Path.Combine(Ui.ConfigDir, "log.kml");
-            // What the handler writes once its file dialog has given the path.
-            Assert.True(Field<ExportGPSFile>("exportgpsfile").ExportKML(Field<PositionData[]>("positiondata_map"), Field<TerminalData>("positionterminal"), path));
+            // What the handler writes once its file dialog has given the path, here on a machine
+            // whose culture writes decimal commas and dots between hours and minutes.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("id-ID");
+            try
+            {
+                Assert.True(Field<ExportGPSFile>("exportgpsfile").ExportKML(Field<PositionData[]>("positiondata_map"), Field<TerminalData>("positionterminal"), path));
+                Assert.True(Field<ExportGPSFile>("exportgpsfile").ExportGPX(Field<PositionData[]>("positiondata_map"), Field<TerminalData>("positionterminal"), path + ".gpx"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             string kml = File.ReadAllText(path);
             Assert.Contains("<name>四(2026/11/03)</name>", kml);
             Assert.Equal(2, kml.Split(new[] { "<Placemark>" }, StringSplitOptions.None).Length - 1);
+            PositionData first = Position(1, 4, new DateTime(2026, 11, 3, 9, 0, 0), 40);
+            Assert.Contains("<when>2026-11-03T00:00:00Z</when></TimeStamp>\n\t\t<Point><coordinates>" + first.GetLongitude().ToString(CultureInfo.InvariantCulture) + "," + first.GetLatitude().ToString(CultureInfo.InvariantCulture) + ",30</coordinates>", kml);
+            Assert.Contains("<trkpt lat=\"" + first.GetLatitude().ToString(CultureInfo.InvariantCulture) + "\" lon=\"" + first.GetLongitude().ToString(CultureInfo.InvariantCulture) + "\">\n\t\t\t\t<ele>30</ele>\n\t\t\t\t<time>2026-11-03T00:00:00Z</time>", File.ReadAllText(path + ".gpx"));
         }
 
         [Fact]

@@ -1653,6 +1653,9 @@ namespace GP_PV1D
             cb_position_month.Items.Clear();
             tv_position.Nodes.Clear();
             positionindex = null;
+            // A terminal without log dates selects no month, so the last terminal's day would
+            // otherwise stay here and be exported under this one.
+            positiondata_map = null;
 
             //地図は新規無線機を選択したときのみ初期化
             if (wb_manufacturer != argpositionterminal.GetManufacturer() || wb_terminalid != argpositionterminal.GetID())

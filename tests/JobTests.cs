@@ -528,7 +528,7 @@ namespace GP_PV1D.Tests
             Click("tsmi_main_file_export_Click");
             Assert.Contains("無線機を選択してください。", Ui.Messages());
 
-            Register(Terminal(1, 4, "四"));
+            Register(Terminal(1, 4, "四"), Terminal(1, 5));
             WriteMonth(1, 4);
             Select("tv_transceiver", Key(1, 4));
             Select("tv_position", "D-2026-11-03");
@@ -552,6 +552,12 @@ namespace GP_PV1D.Tests
             PositionData first = Position(1, 4, new DateTime(2026, 11, 3, 9, 0, 0), 40);
             Assert.Contains("<when>2026-11-03T00:00:00Z</when></TimeStamp>\n\t\t<Point><coordinates>" + first.GetLongitude().ToString(CultureInfo.InvariantCulture) + "," + first.GetLatitude().ToString(CultureInfo.InvariantCulture) + ",30</coordinates>", kml);
             Assert.Contains("<trkpt lat=\"" + first.GetLatitude().ToString(CultureInfo.InvariantCulture) + "\" lon=\"" + first.GetLongitude().ToString(CultureInfo.InvariantCulture) + "\">\n\t\t\t\t<ele>30</ele>\n\t\t\t\t<time>2026-11-03T00:00:00Z</time>", File.ReadAllText(path + ".gpx"));
+
+            // A handheld without logs leaves nothing to export, not the last one's day.
+            Select("tv_transceiver", Key(1, 5));
+            Assert.Null(Field<PositionData[]>("positiondata_map"));
+            Click("tsmi_main_file_export_Click");
+            Assert.Contains("位置情報が選択されていません。", Ui.Messages());
         }
 
         [Fact]

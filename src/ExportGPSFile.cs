@@ -47,7 +47,7 @@ namespace GP_PV1D
 			else
 			{
 				//　エイリアスを表示
-				tmpstr += "\t<name>" + argtd.GetAlias() + "(" + argpdarray[0].GetDateTime_JST().ToString("yyyy/MM/dd") + ")</name>\n";
+				tmpstr += "\t<name>" + System.Security.SecurityElement.Escape(argtd.GetAlias()) + "(" + argpdarray[0].GetDateTime_JST().ToString("yyyy/MM/dd") + ")</name>\n";
 			}
 			//　位置データを文字列に追加
 			for(UInt32 tmpindex = 0 ; tmpindex < argpdarray.Length ; tmpindex++)
@@ -81,7 +81,7 @@ namespace GP_PV1D
 			if(argtd == null) {return false;}
 			//　追記用に保存する文字列
 			String tmpstr = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
-				"<gpx version=\"1.1\" creator=\"GP-PV1D\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns=\"http://www.topografix.com/GPX/1/0\">\n" +
+				"<gpx version=\"1.1\" creator=\"GP-PV1D\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns=\"http://www.topografix.com/GPX/1/1\">\n" +
 				"\t<trk>\n";
 			//　取得したIDにエイリアスの名前が登録されているか調べる
 			if(argtd.GetAlias().Length == 0)
@@ -92,7 +92,7 @@ namespace GP_PV1D
 			else
 			{
 				//　エイリアスを表示
-				tmpstr += "\t\t<name>" + argtd.GetAlias() + "(" + argpdarray[0].GetDateTime_JST().ToString("yyyy/MM/dd") + ")</name>\n";
+				tmpstr += "\t\t<name>" + System.Security.SecurityElement.Escape(argtd.GetAlias()) + "(" + argpdarray[0].GetDateTime_JST().ToString("yyyy/MM/dd") + ")</name>\n";
 			}
 			//　追加で文字列を保存
 			tmpstr += "\t\t<desc>GP-PV1D</desc>\n" +

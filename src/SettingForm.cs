@@ -122,6 +122,7 @@ namespace GP_PV1D
         {
             // The editor starts from the list on screen, not the saved one, so repeated edits
             // build on each other.
+            string pickedserver = cb_osmserver.Text;
             TileServerForm frm = new TileServerForm(Get_OSMServers());
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
@@ -131,9 +132,10 @@ namespace GP_PV1D
                     foreach (string server in servers)
                         cb_osmserver.Items.Add(server);
             }
-            // This runs even after Cancel. It resets the selection to the saved server, which ends
+            // This runs even after Cancel. It keeps the server picked before the edit, which ends
             // up unselected if the edit removed it.
-            cb_osmserver.Text = settings.map.OSMServer;
+            cb_osmserver.Text = pickedserver;
+            frm.Dispose();
         }
 		private void btn_ok_Click(object sender, EventArgs e)
 		{

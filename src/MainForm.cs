@@ -127,14 +127,14 @@ namespace GP_PV1D
             UpdateTerminalList(false);
 
             //COMポート一覧の初期化
-            if (cb_comport.FindString(settings.comport.DefaultComPortName) == -1)
+            if (cb_comport.FindStringExact(settings.comport.DefaultComPortName) == -1)
             {
                 // Guards SelectedIndex = 0, which would throw on an empty list.
                 if (cb_comport.Items.Count > 0)
                     cb_comport.SelectedIndex = 0;
             }
             else
-                cb_comport.SelectedIndex = cb_comport.FindString(settings.comport.DefaultComPortName);
+                cb_comport.SelectedIndex = cb_comport.FindStringExact(settings.comport.DefaultComPortName);
 
             //地図リストの初期化
             foreach (string map in Utility.MAPS)
@@ -2442,8 +2442,7 @@ namespace GP_PV1D
                 foreach (string portname in portnames)
                     cb_comport.Items.Add(portname);
                 // The saved default port is preferred, and the first port is the fallback.
-                // FindString matches the start of an item's text, not the whole text.
-                int c = cb_comport.FindString(settings.comport.DefaultComPortName);
+                int c = cb_comport.FindStringExact(settings.comport.DefaultComPortName);
                 if (c == -1)
                     cb_comport.SelectedIndex = 0;
                 else

@@ -82,10 +82,10 @@ namespace GP_PV1D
                     cb_port.Items.Add(portName);        //ポート
                 if (settings.comport.DefaultComPortName != null)
                 {
-                    if (cb_port.FindString(settings.comport.DefaultComPortName) == -1)
+                    if (cb_port.FindStringExact(settings.comport.DefaultComPortName) == -1)
                         cb_port.SelectedIndex = 0;      //ポート初期値
                     else
-                        cb_port.SelectedIndex = cb_port.FindString(settings.comport.DefaultComPortName);      //ポート前回値
+                        cb_port.SelectedIndex = cb_port.FindStringExact(settings.comport.DefaultComPortName);      //ポート前回値
                 }
                 else
                     cb_port.SelectedIndex = 0;      //ポート初期値

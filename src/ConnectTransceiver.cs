@@ -160,7 +160,7 @@ namespace GP_PV1D
                         // port is closed.
                         Thread.Sleep(100);
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                     }
                 }
@@ -208,7 +208,7 @@ namespace GP_PV1D
                 // runs during close.
                 sp.DataReceived += SerialRecv;      //受信イベントは後ではずせるように外で記述
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -228,7 +228,7 @@ namespace GP_PV1D
                 sp.DataReceived -= SerialRecv;      //受信イベントがあったら直ちに外す
                 sp.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -257,7 +257,7 @@ namespace GP_PV1D
                         {
                             mreadsize = Utility.SERIALBUF_SIZE;
                         }
-                        sp.Read(serialbuf, 0, (int)mreadsize);
+                        sp.Read(serialbuf, 0, mreadsize);
                     }
                     lock (lock_readque)
                     {
@@ -326,7 +326,7 @@ namespace GP_PV1D
                 // A frame is FE FE, destination (EF EE means this station), source type, command,
                 // data length, data bytes, checksum, FD, so it spans 9 + datasize bytes; with 4
                 // data bytes that is 13.
-                datasize = (int)commandbuf[6];
+                datasize = commandbuf[6];
                 if (nowsize < 9 + datasize)
                 {
                     if (QueueRead(9 + datasize - nowsize) != true)
@@ -351,7 +351,7 @@ namespace GP_PV1D
                 datapos = 0;
                 while (datapos < datasize)
                 {
-                    checksum += (long)commandbuf[7 + datapos];
+                    checksum += commandbuf[7 + datapos];
                     datapos++;
                 }
                 checksum = checksum & 0x00ff;
@@ -560,7 +560,7 @@ namespace GP_PV1D
                 {
                     sp.Write(argwritebytes, 0, argwritebytes.Length);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return false;
                 }

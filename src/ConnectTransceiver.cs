@@ -121,7 +121,7 @@ namespace GP_PV1D
                         if (time_terminalinfo != 0)
                         {
                             //一定時間内にデータが返ってこない場合はタイムアウト
-                            if (nowtime - lastrecv >= 1000000000/10)
+                            if (nowtime - lastrecv >= TimeSpan.TicksPerSecond * 10)
                             {
                                 ShowMessageBox("親機から応答がありません。", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 mainform.SetStatus(0);
@@ -130,7 +130,7 @@ namespace GP_PV1D
                             }
                         }
                         //5秒おきに再送
-                        else if (nowtime - lastsend >= 1000000000/20 && nowtime - lastrecv >= 1000000000/20)
+                        else if (nowtime - lastsend >= TimeSpan.TicksPerSecond * 5 && nowtime - lastrecv >= TimeSpan.TicksPerSecond * 5)
                         {
                             SendMessage(Utility.COMMAND_0x81);
                         }
@@ -142,7 +142,7 @@ namespace GP_PV1D
                             time_positioninfo = 0;
                             mainform.SetSearchActive(true);
                         }
-                        else if (time_positioninfo != 0 && nowtime - time_positioninfo >= 90000000)//子機から応答がない場合
+                        else if (time_positioninfo != 0 && nowtime - time_positioninfo >= TimeSpan.TicksPerSecond * 9)//子機から応答がない場合
                         {
                             ShowMessageBox("子機から応答がありません。", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             time_positioninfo = 0;
@@ -538,11 +538,11 @@ namespace GP_PV1D
             if (argwritebytes.Length > 6)
             {
                 // Sending 0x81 starts the 10 second reply timeout for the base unit.
-                if (argwritebytes[5] == (byte)(1 + 128))//親機の探索
+                if (argwritebytes[5] == 0x81)//親機の探索
                 {
                     time_terminalinfo = lastsend;
                 }
-                else if (argwritebytes[5] == (byte)(2 + 128) && argwritebytes.Length == 13)
+                else if (argwritebytes[5] == 0x82 && argwritebytes.Length == 13)
                 {
                     time_positioninfo = lastsend;
                     mainform.SetSearchActive(false);

@@ -29,7 +29,7 @@ namespace GP_PV1D{
 		public LogFile(){
 			logfilelock = new object();
 			logdir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\draralin\GP-PV1D\LOG\";
-			readbuf = new byte[32];
+			readbuf = new byte[PositionData.SAVEBINARY_SIZE_PV1D];
 		}//LogFile
 		public bool WriteLog(PositionData argpd){
 		    lock(logfilelock){

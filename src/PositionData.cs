@@ -395,10 +395,10 @@ namespace GP_PV1D
 			// version 1. The frame fields from offset 7 onward follow, shifted down by 5, with the
 			// ID cut to 3 bytes. ReadBinary checks both header bytes and reads the same offsets,
 			// so the two methods must change together.
-			argbinary = new byte[ 0x20 ];
-			argsize = 0x20;
+			argbinary = new byte[ SAVEBINARY_SIZE_PV1D ];
+			argsize = SAVEBINARY_SIZE_PV1D;
 
-			argbinary[0] = 0x20;
+			argbinary[0] = SAVEBINARY_SIZE_PV1D;
 			argbinary[1] = 0x1;
 			argbinary[2] = this.manufacturer;
 			argbinary[3] = ( byte )( ( this.id >> 16 ) & 0xff );
@@ -437,8 +437,8 @@ namespace GP_PV1D
 		{
 			// Unlike SetInfo, no range checks run here. Only the date conversion can reject a
 			// record, so coordinates, speed and course are taken as stored.
-			if ( argbinary.Length < 0x20 ) { Console.WriteLine( "PositionData - ReadBinary - データ長不足" ); return false; }
-			if ( argbinary[0] != 0x20 ) { Console.WriteLine( "PositionData - ReadBinary - データ長パラメータエラー" ); return false; }
+			if ( argbinary.Length < SAVEBINARY_SIZE_PV1D ) { Console.WriteLine( "PositionData - ReadBinary - データ長不足" ); return false; }
+			if ( argbinary[0] != SAVEBINARY_SIZE_PV1D ) { Console.WriteLine( "PositionData - ReadBinary - データ長パラメータエラー" ); return false; }
 			if ( argbinary[1] != 0x01 ) { Console.WriteLine( "PositionData - ReadBinary - 未対応バージョン" ); return false; }
 
 			this.manufacturer = argbinary[2];

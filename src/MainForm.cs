@@ -40,11 +40,11 @@ namespace GP_PV1D
         /// about to be drawn: any difference, or activemapchange, leads to a zoom, and equality
         /// leads only to a pan.
         /// </summary>
-        private byte wb_manufacturer = (byte)0xff;                          //webBrowserに表示した無線機の製造番号
-        private uint wb_terminalid = (uint)0xffffffff;                      //webBrowserに表示した無線機のターミナルID
-        private ushort wb_year = (ushort)0xffff;                            //webBrowserに表示した無線機の位置情報ログの日付(Year=20xx)
-        private byte wb_month = (byte)0xff;                                 //webBrowserに表示した無線機の位置情報ログの日付(month=x月)
-        private byte wb_day = (byte)0xff;                                   //webBrowserに表示した無線機の位置情報ログの日付(day=x日)
+        private byte wb_manufacturer = 0xff;                                //webBrowserに表示した無線機の製造番号
+        private uint wb_terminalid = 0xffffffff;                            //webBrowserに表示した無線機のターミナルID
+        private ushort wb_year = 0xffff;                                    //webBrowserに表示した無線機の位置情報ログの日付(Year=20xx)
+        private byte wb_month = 0xff;                                       //webBrowserに表示した無線機の位置情報ログの日付(month=x月)
+        private byte wb_day = 0xff;                                         //webBrowserに表示した無線機の位置情報ログの日付(day=x日)
 
         private TerminalData positionterminal = null;                       //取得した無線機
         private GroupData positiongroup = null;                             //端末グループ
@@ -2174,7 +2174,7 @@ namespace GP_PV1D
 
             // 0xff as manufacturer and the group ID in place of a terminal ID record that a group
             // is shown. The date fields hold today's date.
-            wb_manufacturer = (byte)0xff;
+            wb_manufacturer = 0xff;
             wb_terminalid = arggroup.GetGroupID();
             wb_year = (ushort)now.Year;
             wb_month = (byte)now.Month;
@@ -2243,7 +2243,7 @@ namespace GP_PV1D
             }
 
 
-            wb_manufacturer = (byte)0xff;
+            wb_manufacturer = 0xff;
             wb_terminalid = arggroup.GetGroupID();
             wb_year = (ushort)now.Year;
             wb_month = (byte)now.Month;
@@ -2273,11 +2273,11 @@ namespace GP_PV1D
             wb.Document.InvokeScript(@"clear");
             // Resets the record of what is shown, so the next drawing zooms to fit.
             // activemapchange is cleared because the page itself stays loaded.
-            wb_manufacturer = (byte)0xff;
-            wb_terminalid = (uint)0x7fffffff;
-            wb_year = (ushort)0xffff;
-            wb_month = (byte)0xff;
-            wb_day = (byte)0xff;
+            wb_manufacturer = 0xff;
+            wb_terminalid = 0x7fffffff;
+            wb_year = 0xffff;
+            wb_month = 0xff;
+            wb_day = 0xff;
             activemapchange = false;
         }
 
@@ -2289,11 +2289,11 @@ namespace GP_PV1D
         {
             mosm.Clear();
             wb.Document.InvokeScript(@"clear");
-            wb_manufacturer = (byte)0xff;
-            wb_terminalid = (uint)0x7fffffff;
-            wb_year = (ushort)0xffff;
-            wb_month = (byte)0xff;
-            wb_day = (byte)0xff;
+            wb_manufacturer = 0xff;
+            wb_terminalid = 0x7fffffff;
+            wb_year = 0xffff;
+            wb_month = 0xff;
+            wb_day = 0xff;
             activemapchange = false;
         }
 
@@ -2522,7 +2522,7 @@ namespace GP_PV1D
                 }
 
                 tngroup = new TreeNode("未定義", 0, 0);
-                tngroup.Name = "G" + ((uint)0xffffffff).ToString();
+                tngroup.Name = "G" + 0xffffffff.ToString();
                 for (int count = 0; count < td.Length; count++)
                 {
                     if (td[count].GetAlias().Length != 0)
@@ -2600,7 +2600,7 @@ namespace GP_PV1D
             // With no groups defined, every selection counts as no group.
             if (tlg == null) return null;
 
-            if (nodetag == "G" + ((uint)0xffffffff).ToString()) return null;
+            if (nodetag == "G" + 0xffffffff.ToString()) return null;
             for (int count = 0; count < tlg.Length; count++)
             {
                 if (nodetag == "G" + tlg[count].GetGroupID().ToString()) return tlg[count];
@@ -2737,12 +2737,12 @@ namespace GP_PV1D
             GroupData[] tlg = settings.transceiver.terminalindex.GetGroupArray();
             if (tlg == null)
             {
-                if (nodename == "G" + ((uint)0xffffffff).ToString())
+                if (nodename == "G" + 0xffffffff.ToString())
                     GroupExpanded[0] = e.Node.IsExpanded;
                 return;
             }
 
-            if (nodename == "G" + ((uint)0xffffffff).ToString())
+            if (nodename == "G" + 0xffffffff.ToString())
             {
                 GroupExpanded[GroupExpanded.Length - 1] = e.Node.IsExpanded;
                 return;

@@ -1886,10 +1886,10 @@ namespace GP_PV1D
             if (positiondata_map.Length == 0)
                 return;
 
-            double centerlatitude, centerlongitude, upperlatitude, lowerlatitude, upperlongitude, lowerlongitude;
+            double centerlatitude, centerlongitude, maxlatitude, maxlongitude, minlatitude, minlongitude;
 
             //表示領域の考察
-            Utility.GetCenter(positiondata_map, out centerlatitude, out centerlongitude, out upperlatitude, out lowerlatitude, out upperlongitude, out lowerlongitude);
+            Utility.GetCenter(positiondata_map, out centerlatitude, out centerlongitude, out maxlatitude, out maxlongitude, out minlatitude, out minlongitude);
 
             // The local marker list and the page are cleared together and refilled in the same
             // order, so marker i on the page is position i in myj. GetPositionIndex and the focus
@@ -1919,7 +1919,7 @@ namespace GP_PV1D
                 // is highlighted and the view zooms around it.
                 if (argfocus == null)
                     wb.Document.InvokeScript(@"setzoom", new string[] {
-                                Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString(),
+                                Utility.GetZoomLevel_Yahoo(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height).ToString(),
                                 centerlatitude.ToString(CultureInfo.InvariantCulture),
                                 centerlongitude.ToString(CultureInfo.InvariantCulture)
                     });
@@ -1929,7 +1929,7 @@ namespace GP_PV1D
                     if (index >= 0)
                         wb.Document.InvokeScript(myj.GetFocusString(index, true), new string[] { index.ToString() });
                     wb.Document.InvokeScript(@"setzoom", new string[]{
-                                    Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height, true).ToString(),
+                                    Utility.GetZoomLevel_Yahoo(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height, true).ToString(),
                              argfocus.GetLatitude().ToString(CultureInfo.InvariantCulture),
                              argfocus.GetLongitude().ToString(CultureInfo.InvariantCulture) });
                 }
@@ -1975,8 +1975,8 @@ namespace GP_PV1D
             if (positiondata_map.Length == 0)
                 return;
 
-            double centerlatitude, centerlongitude, upperlatitude, lowerlatitude, upperlongitude, lowerlongitude;
-            Utility.GetCenter(positiondata_map, out centerlatitude, out centerlongitude, out upperlatitude, out lowerlatitude, out upperlongitude, out lowerlongitude);
+            double centerlatitude, centerlongitude, maxlatitude, maxlongitude, minlatitude, minlongitude;
+            Utility.GetCenter(positiondata_map, out centerlatitude, out centerlongitude, out maxlatitude, out maxlongitude, out minlatitude, out minlongitude);
 
             mosm.Clear();
             wb.Document.InvokeScript(@"clear");
@@ -2003,7 +2003,7 @@ namespace GP_PV1D
                     // The OSM page's setzoom takes only a level, so centring is a separate move
                     // call.
                     wb.Document.InvokeScript(@"setzoom", new string[]{
-                        Utility.GetZoomLevel_OSM(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString()});
+                        Utility.GetZoomLevel_OSM(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height).ToString()});
                     wb.Document.InvokeScript(@"move", new string[]{
                     centerlatitude.ToString(CultureInfo.InvariantCulture),
                     centerlongitude.ToString(CultureInfo.InvariantCulture)});
@@ -2014,7 +2014,7 @@ namespace GP_PV1D
                     if (index >= 0)
                         wb.Document.InvokeScript(mosm.GetFocusString(index, true), new string[] { index.ToString() });
                     wb.Document.InvokeScript(@"setzoom", new string[]{
-                        Utility.GetZoomLevel_OSM(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height, true).ToString()});
+                        Utility.GetZoomLevel_OSM(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height, true).ToString()});
                     // In this branch the view is centred on all points even when one is focused.
                     // Only the same-day branch below pans to the focused point.
                     wb.Document.InvokeScript(@"move", new string[]{
@@ -2127,10 +2127,10 @@ namespace GP_PV1D
             //最新位置の検索をするインデックス作成
             DateTime now = DateTime.Now;
 
-            double centerlatitude, centerlongitude, upperlatitude, lowerlatitude, upperlongitude, lowerlongitude;
+            double centerlatitude, centerlongitude, maxlatitude, maxlongitude, minlatitude, minlongitude;
 
             //表示領域の考察
-            Utility.GetCenter(argpd, out centerlatitude, out centerlongitude, out upperlatitude, out lowerlatitude, out upperlongitude, out lowerlongitude);
+            Utility.GetCenter(argpd, out centerlatitude, out centerlongitude, out maxlatitude, out maxlongitude, out minlatitude, out minlongitude);
 
             //地図を表示する
             myj.Clear();
@@ -2168,7 +2168,7 @@ namespace GP_PV1D
             // Without argmove the markers are replaced, but the view stays where the user left it.
             if (argmove)
                 wb.Document.InvokeScript(@"setzoom", new string[]
-                    {Utility.GetZoomLevel_Yahoo(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString(),
+                    {Utility.GetZoomLevel_Yahoo(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height).ToString(),
                              centerlatitude.ToString(CultureInfo.InvariantCulture),
                              centerlongitude.ToString(CultureInfo.InvariantCulture)});
 
@@ -2197,10 +2197,10 @@ namespace GP_PV1D
             //最新位置の検索をするインデックス作成
             DateTime now = DateTime.Now;
 
-            double centerlatitude, centerlongitude, upperlatitude, lowerlatitude, upperlongitude, lowerlongitude;
+            double centerlatitude, centerlongitude, maxlatitude, maxlongitude, minlatitude, minlongitude;
 
             //表示領域の考察
-            Utility.GetCenter(argpd, out centerlatitude, out centerlongitude, out upperlatitude, out lowerlatitude, out upperlongitude, out lowerlongitude);
+            Utility.GetCenter(argpd, out centerlatitude, out centerlongitude, out maxlatitude, out maxlongitude, out minlatitude, out minlongitude);
 
             //地図を表示する
             mosm.Clear();
@@ -2236,7 +2236,7 @@ namespace GP_PV1D
             if (argmove)
             {
                 wb.Document.InvokeScript(@"setzoom", new string[]{
-                        Utility.GetZoomLevel_OSM(upperlatitude, lowerlatitude, upperlongitude, lowerlongitude, wb.Width, wb.Height).ToString()});
+                        Utility.GetZoomLevel_OSM(maxlatitude, maxlongitude, minlatitude, minlongitude, wb.Width, wb.Height).ToString()});
                 wb.Document.InvokeScript(@"move", new string[]{
                     centerlatitude.ToString(CultureInfo.InvariantCulture),
                     centerlongitude.ToString(CultureInfo.InvariantCulture)});

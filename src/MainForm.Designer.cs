@@ -230,7 +230,7 @@ namespace GP_PV1D
             this.btn_groupsetting.TabIndex = 4;
             this.btn_groupsetting.Text = "グループ設定";
             this.btn_groupsetting.UseVisualStyleBackColor = true;
-            this.btn_groupsetting.Click += new System.EventHandler(this.btn_groupsetteing_Click);
+            this.btn_groupsetting.Click += new System.EventHandler(this.btn_groupsetting_Click);
             this.btn_groupsetting.MouseDown += new System.Windows.Forms.MouseEventHandler(this.btn_groupsetting_MouseDown);
             this.btn_groupsetting.MouseEnter += new System.EventHandler(this.btn_groupsetting_MouseEnter);
             this.btn_groupsetting.MouseLeave += new System.EventHandler(this.btn_groupsetting_MouseLeave);
@@ -652,7 +652,7 @@ namespace GP_PV1D
             this.tsmi_main_file_settings_settings.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S;
             this.tsmi_main_file_settings_settings.Size = new System.Drawing.Size(154, 22);
             this.tsmi_main_file_settings_settings.Text = "設定 (&S)";
-            this.tsmi_main_file_settings_settings.Click += new System.EventHandler(this.comPortPToolStripMenuItem_Click);
+            this.tsmi_main_file_settings_settings.Click += new System.EventHandler(this.tsmi_main_file_settings_settings_Click);
             // 
             // tsmi_main_file_help
             // 

@@ -920,7 +920,7 @@ namespace GP_PV1D
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void comPortPToolStripMenuItem_Click(object sender, EventArgs e)
+        private void tsmi_main_file_settings_settings_Click(object sender, EventArgs e)
         {
             SettingForm settingform = new SettingForm(settings);
             if (settingform.ShowDialog(this) == DialogResult.OK)
@@ -1221,7 +1221,7 @@ namespace GP_PV1D
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btn_groupsetteing_Click(object sender, EventArgs e)
+        private void btn_groupsetting_Click(object sender, EventArgs e)
         {
             GroupSettingForm groupsettingform = new GroupSettingForm(settings.transceiver.terminalindex);
             groupsettingform.ShowDialog(this);

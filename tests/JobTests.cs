@@ -167,7 +167,7 @@ namespace GP_PV1D.Tests
             });
             // The OSM map is shown, so the page is reloaded with the new server.
             Ui.Do(() => Field<ComboBox>("cb_map").SelectedIndex = 1);
-            Click("comPortPToolStripMenuItem_Click");
+            Click("tsmi_main_file_settings_settings_Click");
             Assert.Contains("L.tileLayer(\"" + server + "\"", Ui.Do(() => Field<WebBrowser>("wb").DocumentText));
             Ui.Stop(form);
 
@@ -399,7 +399,7 @@ namespace GP_PV1D.Tests
                 Ui.Get<Button>(f, "btn_remove").PerformClick();
                 Ui.Get<Button>(f, "btn_close").PerformClick();
             });
-            Click("btn_groupsetteing_Click");
+            Click("btn_groupsetting_Click");
             Assert.Contains("無線機が所属しているグループは削除できません。", Ui.Messages());
             Assert.Equal(1, index.Count_Group());
             Assert.Equal("班A", Node("tv_transceiver", "G0").Text);
